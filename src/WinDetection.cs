@@ -19,11 +19,11 @@ public class WinDetection : MonoBehaviour {
         Debug.Log("checking");
         Vector3 RayDisplace = Vector3.zero;
         // One downward ray is cast per unit from this object's position, and any miss fails. A
-        // zero length passes. Physics.Raycast sees only 3D colliders.
+        // zero length passes.
         for (int i = 0; i < BridgeLength; i++) {
             Debug.DrawRay(transform.position + RayDisplace, Vector3.down * 20, Color.black, 5.0f);
-            RaycastHit hit;
-            if (Physics.Raycast(transform.position + RayDisplace, Vector3.down, out hit, 20.0f)) {
+            RaycastHit2D hit = Physics2D.Raycast(transform.position + RayDisplace, Vector2.down, 20.0f);
+            if (hit.collider != null) {
                 Debug.Log("hit " + hit.collider.name);
             } else {
                 return false;
