@@ -26,11 +26,9 @@ RagdollBehavior Shoot(float dragX, float dragY, float landX) {
     Say($"dragged to {r.transform.position}; preview of {line.positionCount} points, {line.GetPosition(0)} to {line.GetPosition(49)}");
     Scene.Release(r);
     Say($"released: velocity {r.GetComponent<Rigidbody2D>().velocity}, straps shown {straps[0].gameObject.activeSelf}, preview kept {r.GetComponent<LineRenderer>() != null}");
-    Scene.Fly(r, landX / 2, 8, 50);
-    Say($"in flight at {r.transform.position}; {CameraNow()}");
-    Scene.Fly(r, landX, 0, 50);
+    Scene.Fly(r, landX, 0, 100);
     Scene.Stop(r);
-    Say($"landed at {r.transform.position}");
+    Say($"landed at {r.transform.position}; {CameraNow()}");
     return r;
 }
 

@@ -7,19 +7,20 @@ using Xunit;
 
 // Each test plays the example's scene through the player loop, the mouse and the contacts.
 public class GameTests {
+    readonly Scene s = Scene.Build();
+    readonly Camera cam = Camera.main;
+
     // After two frames everything has started and a ragdoll waits in the sling.
-    static Scene Ready() {
-        Scene s = Scene.Build();
-        s.Frames(2);
-        return s;
-    }
+    public GameTests() => s.Frames(2);
 
     static void Near(float x, float y, Vector3 v) {
         Assert.Equal(x, v.x, 3);
         Assert.Equal(y, v.y, 3);
     }
 
-    static RagdollBehavior Shoot(Scene s, float landX) {
+    static bool InScene(RagdollBehavior r) => Array.IndexOf(UnityEngine.Object.FindObjectsOfType<RagdollBehavior>(), r) >= 0;
+
+    RagdollBehavior Shoot(float landX) {
         RagdollBehavior r = s.Held;
         Scene.Drag(r, -1, 1.5f);
         Scene.Release(r);
@@ -28,11 +29,8 @@ public class GameTests {
         return r;
     }
 
-    static bool InScene(RagdollBehavior r) => Array.IndexOf(UnityEngine.Object.FindObjectsOfType<RagdollBehavior>(), r) >= 0;
-
     [Fact]
     public void MenuMovesArrowHidesOnPlayAndQuits() {
-        Scene s = Ready();
         s.Menu.ShiftArrow(1);
         Assert.Equal(630, s.Menu.Arrow.rectTransform.position.y);
         s.Menu.ShiftArrow(2);
@@ -45,63 +43,54 @@ public class GameTests {
 
     [Fact]
     public void CameraScrollsBackgroundsPansZoomsAndRestores() {
-        Scene s = Ready();
-        Transform bg = s.Cam.BG1.transform, cam = Camera.main.transform;
+        Transform bg = s.Cam.BG1.transform;
         bg.position = new Vector3(-68.9f, 0);
         Input.mousePosition = new Vector3(Screen.width, Screen.height / 2);
         Input.axes["Mouse ScrollWheel"] = 0.1f;
         s.Frames(1);
         Assert.Equal(-68.9f - 1 / 6f + 288, bg.position.x, 3);
-        Assert.Equal(15 + 2 / 3f, cam.position.x, 3);
-        Assert.Equal(9, Camera.main.orthographicSize);
-        s.Cam.ChangeCameraState(CameraState.Track);
-        s.Cam.SetCameraTrackTarget(s.Held.transform);
+        Assert.Equal(15 + 2 / 3f, cam.transform.position.x, 3);
+        Assert.Equal(9, cam.orthographicSize);
+        Input.axes["Mouse ScrollWheel"] = 0;
+        cam.transform.position = new Vector3(15, 3, -10);
         s.Cam.StartZoomTo(11);
-        s.Frames(120);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-        Assert.Equal(11, Camera.main.orthographicSize);
-        Near(11, 1, cam.position);
-        s.Cam.ChangeCameraState(CameraState.Default);
         s.Cam.StartCoroutine("RestoreY");
-        s.Frames(24);
-        Assert.Equal(5, cam.position.y);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        s.Frames(12);
+        Assert.Equal(11, cam.orthographicSize);
+        Assert.Equal(5, cam.transform.position.y);
     }
 
     [Fact]
     public void CameraPanStopsAtBoundsAndZoomIsClamped() {
-        Scene s = Ready();
-        Transform cam = Camera.main.transform;
         // At size 10 x stays within 10..105 and y within -10..20, tested before each step.
-        cam.position = new Vector3(11, -9, -10);
+        cam.transform.position = new Vector3(11, -9, -10);
         Input.mousePosition = new Vector3(0, 0);
         s.Frames(10);
-        Near(29 / 3f, -31 / 3f, cam.position);
-        cam.position = new Vector3(104.5f, 19.5f, -10);
+        Near(29 / 3f, -31 / 3f, cam.transform.position);
+        cam.transform.position = new Vector3(104.5f, 19.5f, -10);
         Input.mousePosition = new Vector3(Screen.width, Screen.height);
         s.Frames(10);
-        Near(105 + 1 / 6f, 20 + 1 / 6f, cam.position);
+        Near(105 + 1 / 6f, 20 + 1 / 6f, cam.transform.position);
         Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2);
         Input.axes["Mouse ScrollWheel"] = 0.1f;
         s.Frames(20);
-        Assert.Equal(2, Camera.main.orthographicSize);
+        Assert.Equal(2, cam.orthographicSize);
         Input.axes["Mouse ScrollWheel"] = -0.1f;
         s.Frames(30);
-        Assert.Equal(25, Camera.main.orthographicSize);
+        Assert.Equal(25, cam.orthographicSize);
     }
 
     [Fact]
     public void SlingSpawnsWithStrapsAndJudgesShots() {
-        Scene s = Ready();
         var log = new StringWriter();
         Console.SetOut(log);
-        GameObject[] straps = s.Sling.Straps;
+        GameObject strap = s.Sling.Straps[1];
         Near(0, 1, s.Held.transform.position);
-        Assert.True(straps[0].activeSelf && straps[1].activeSelf);
-        Near(-0.75f, 1.5f, straps[1].transform.position);
-        Assert.Equal(MathF.Sqrt(3.25f), straps[1].transform.localScale.x, 3);
+        Assert.True(strap.activeSelf);
+        Near(-0.75f, 1.5f, strap.transform.position);
+        Assert.Equal(MathF.Sqrt(3.25f), strap.transform.localScale.x, 3);
 
-        RagdollBehavior stopped = Shoot(s, 12);
+        RagdollBehavior stopped = Shoot(12);
         s.Frames(2);
         Assert.Equal(1, s.Sling.MenUsed);
         Assert.NotSame(stopped, s.Held);
@@ -109,7 +98,7 @@ public class GameTests {
         Assert.False(InScene(stopped));
         Assert.DoesNotContain("Win", log.ToString());
 
-        RagdollBehavior frozen = Shoot(s, 22);
+        RagdollBehavior frozen = Shoot(22);
         Scene.Touch(frozen.Nodes[0], s.Win.LeftNode.GetComponent<NodeBehavior>());
         s.Frames(90);
         Assert.Equal(2, s.Sling.MenUsed);
@@ -117,24 +106,26 @@ public class GameTests {
         Assert.All(frozen.Parts, p => Assert.Equal("Player", p.tag));
         Assert.True(InScene(frozen));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        Assert.Equal(25, Camera.main.orthographicSize);
-        Assert.Equal(5, Camera.main.transform.position.y);
+        Assert.Equal(25, cam.orthographicSize);
+        Assert.Equal(5, cam.transform.position.y);
     }
 
     [Fact]
-    public void RagdollPreviewsAndLaunchesTrackedThenFades() {
-        Scene s = Ready();
+    public void RagdollPulledWithinThreeUnitsPreviewsLaunchesIsTrackedAndFades() {
         RagdollBehavior r = s.Held;
-        Scene.Drag(r, -1, 1.5f);
+        Scene.Drag(r, -10, 2);
+        Near(-3, 2, r.transform.position);
         LineRenderer line = r.GetComponent<LineRenderer>();
         Assert.Equal(50, line.positionCount);
-        Near(-1, 1.5f, line.GetPosition(0));
+        Near(-3, 2, line.GetPosition(0));
         Scene.Release(r);
-        Near(250 / 3f, 125 / 3f, r.GetComponent<Rigidbody2D>().velocity);
+        Near(250, 0, r.GetComponent<Rigidbody2D>().velocity);
         Assert.False(r.GetComponent<Rigidbody2D>().isKinematic || s.Sling.Straps[0].activeSelf);
         Assert.Null(r.GetComponent<LineRenderer>());
         s.Frames(120);
-        Near(9, 1.5f, Camera.main.transform.position);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Near(7, 2, cam.transform.position);
+        // Still moving, so the sling has not judged it.
         Assert.Equal(0, s.Sling.MenUsed);
         r.StartFadeOut();
         s.Frames(30);
@@ -145,7 +136,6 @@ public class GameTests {
 
     [Fact]
     public void NodeTouchingNodeFreezesWholeBodyRed() {
-        Scene s = Ready();
         RagdollBehavior r = s.Held;
         foreach (Transform limb in r.transform) {
             limb.GetComponent<Rigidbody2D>().velocity = new Vector2(3, 4);
@@ -162,17 +152,15 @@ public class GameTests {
 
     [Fact]
     public void NodeTouchingColliderWithoutNodeDoesNothing() {
-        Scene s = Ready();
-        RagdollBehavior r = s.Held;
-        r.Nodes[0].gameObject.SendMessage("OnTriggerEnter2D", r.GetComponent<Collider2D>());
-        Assert.False(r.IsFrozen());
-        Assert.Equal(Color.white, r.Nodes[0].GetComponent<SpriteRenderer>().color);
-        Assert.False(r.Nodes[0].transform.parent.GetComponent<Rigidbody2D>().isKinematic);
+        NodeBehavior node = s.Held.Nodes[0];
+        node.gameObject.SendMessage("OnTriggerEnter2D", s.Held.GetComponent<Collider2D>());
+        Assert.False(s.Held.IsFrozen());
+        Assert.Equal(Color.white, node.GetComponent<SpriteRenderer>().color);
+        Assert.False(node.transform.parent.GetComponent<Rigidbody2D>().isKinematic);
     }
 
     [Fact]
     public void WinCheckNeedsEveryRayToHit() {
-        Scene s = Ready();
         RagdollBehavior r = s.Held;
         r.transform.position = new Vector3(22, 0);
         Scene.Touch(r.Nodes[0], s.Win.LeftNode.GetComponent<NodeBehavior>());
@@ -182,22 +170,13 @@ public class GameTests {
     }
 
     [Fact]
-    public void LaunchPointIsPushedBackTowardsItsStart() {
-        Scene s = Ready();
+    public void LaunchPointPulledWithinOneUnitIsPushedBack() {
         Rigidbody2D body = s.LaunchPoint.GetComponent<Rigidbody2D>();
-        Scene.Drag(s.LaunchPoint, 4.5f, -3);
+        Scene.Drag(s.LaunchPoint, 5, -10);
+        Near(5, -4, body.transform.position);
         Scene.Release(s.LaunchPoint);
         Assert.False(body.isKinematic);
-        Near(10, 0, body.velocity);
+        Near(0, 20, body.velocity);
         Assert.Null(body.GetComponent<LaunchPointBehavior>());
-    }
-
-    [Fact]
-    public void PullsAreClampedToTheirRadius() {
-        Scene s = Ready();
-        Scene.Drag(s.Held, -10, 2);
-        Near(-3, 2, s.Held.transform.position);
-        Scene.Drag(s.LaunchPoint, 5, -10);
-        Near(5, -4, s.LaunchPoint.transform.position);
     }
 }

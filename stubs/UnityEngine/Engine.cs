@@ -1,6 +1,5 @@
 // A plain stand-in for the Unity engine: no rendering, no physics simulation, no input device.
-// The host (the example or a test) plays the mouse and the physics: it sets Input, sends the mouse
-// and contact messages and places bodies.
+// The host plays the mouse and the physics: it sets Input, sends messages and places bodies.
 using System;
 using System.Collections.Generic;
 
@@ -8,7 +7,6 @@ namespace UnityEngine;
 
 public static class Time {
     public static float timeScale = 1;
-    // 1/60 s times timeScale, set by the player loop each frame.
     public static float deltaTime { get; internal set; }
 }
 
@@ -34,7 +32,6 @@ public static class Cursor {
 }
 
 public static class Application {
-    // False once Quit is called: the player loop stops.
     public static bool isPlaying { get; internal set; } = true;
 
     public static void Quit() => isPlaying = false;
@@ -43,12 +40,10 @@ public static class Application {
 public static class Debug {
     public static void Log(object message) => Console.WriteLine(message);
 
-    // Draws nothing: there is no renderer.
     public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) {
     }
 }
 
-// An orthographic camera: the size is half the view's height.
 public class Camera : Component {
     public float orthographicSize = 5;
 
@@ -97,7 +92,6 @@ public struct RaycastHit2D {
 public static class Physics2D {
     public static Vector2 gravity = new Vector2(0, -9.81f);
 
-    // There are no contacts to filter: the host sends them.
     public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) {
     }
 

@@ -1,5 +1,4 @@
 // A plain stand-in for the Unity engine: no rendering, no physics simulation, no input device.
-// Vectors, rotations, colours and the float helpers that the game's scripts call.
 using System;
 
 namespace UnityEngine;

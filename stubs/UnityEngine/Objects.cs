@@ -1,5 +1,4 @@
 // A plain stand-in for the Unity engine: no rendering, no physics simulation, no input device.
-// Objects, components, the Transform hierarchy and the player loop that the scripts call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -103,8 +102,6 @@ public class GameObject : Object {
         components.Add(c);
         return c;
     }
-
-    public T AddComponent<T>() where T : Component, new() => (T)Add(new T());
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
