@@ -5,7 +5,6 @@ using UnityEngine;
 
 void Say(string line) => Console.WriteLine("> " + line);
 string CameraNow() => $"camera at {Camera.main.transform.position}, size {Camera.main.orthographicSize:F2}, cursor {Cursor.lockState}";
-bool InScene(RagdollBehavior r) => Array.IndexOf(UnityEngine.Object.FindObjectsOfType<RagdollBehavior>(), r) >= 0;
 
 Scene s = Scene.Build();
 s.Frames(1);
@@ -38,7 +37,7 @@ Say($"men used {s.Sling.MenUsed}; {CameraNow()}");
 s.Frames(29);
 Say($"fading: alpha {first.GetComponent<SpriteRenderer>().color.a:F2}");
 s.Frames(70);
-Say($"first ragdoll in the scene {InScene(first)}; {CameraNow()}");
+Say($"first ragdoll in the scene {Scene.InScene(first)}; {CameraNow()}");
 
 RagdollBehavior second = Shoot(-1.5f, 1, 22);
 Scene.Touch(second.Nodes[0], s.Win.LeftNode.GetComponent<NodeBehavior>());

@@ -75,6 +75,8 @@ public class Scene {
     // The newest ragdoll: the one in the sling, or the last one fired.
     public RagdollBehavior Held => UnityEngine.Object.FindObjectsOfType<RagdollBehavior>().Last();
 
+    public static bool InScene(RagdollBehavior r) => UnityEngine.Object.FindObjectsOfType<RagdollBehavior>().Contains(r);
+
     // The mouse drags an object to the screen point over world (x, y), through the camera's view.
     public static void Drag(Component target, float x, float y) {
         Camera c = Camera.main;

@@ -18,8 +18,6 @@ public class GameTests {
         Assert.Equal(y, v.y, 3);
     }
 
-    static bool InScene(RagdollBehavior r) => Array.IndexOf(UnityEngine.Object.FindObjectsOfType<RagdollBehavior>(), r) >= 0;
-
     RagdollBehavior Shoot(float landX) {
         RagdollBehavior r = s.Held;
         Scene.Drag(r, -1, 1.5f);
@@ -95,7 +93,7 @@ public class GameTests {
         Assert.Equal(1, s.Sling.MenUsed);
         Assert.NotSame(stopped, s.Held);
         s.Frames(60);
-        Assert.False(InScene(stopped));
+        Assert.False(Scene.InScene(stopped));
         Assert.DoesNotContain("Win", log.ToString());
 
         RagdollBehavior frozen = Shoot(22);
@@ -104,7 +102,7 @@ public class GameTests {
         Assert.Equal(2, s.Sling.MenUsed);
         Assert.Contains("Win", log.ToString());
         Assert.All(frozen.Parts, p => Assert.Equal("Player", p.tag));
-        Assert.True(InScene(frozen));
+        Assert.True(Scene.InScene(frozen));
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.Equal(25, cam.orthographicSize);
         Assert.Equal(5, cam.transform.position.y);
@@ -131,7 +129,7 @@ public class GameTests {
         s.Frames(30);
         Assert.Equal(0.5f, r.Nodes[1].GetComponent<SpriteRenderer>().color.a, 1);
         s.Frames(32);
-        Assert.False(InScene(r));
+        Assert.False(Scene.InScene(r));
     }
 
     [Fact]

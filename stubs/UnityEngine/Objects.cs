@@ -117,7 +117,7 @@ public class Component : Object {
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
+    public override string name => gameObject.name;
     internal bool alive => !destroyed && !gameObject.destroyed && gameObject.activeInHierarchy;
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
