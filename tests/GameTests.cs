@@ -123,7 +123,9 @@ public class GameTests {
         s.Frames(120);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Near(7, 2, cam.transform.position);
-        // Still moving, so the sling has not judged it.
+        // Still moving (speed just over 0.1), so the sling has not judged it.
+        r.GetComponent<Rigidbody2D>().velocity = new Vector2(0.09f, 0.09f);
+        s.Frames(1);
         Assert.Equal(0, s.Sling.MenUsed);
         r.StartFadeOut();
         s.Frames(30);
