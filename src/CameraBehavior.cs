@@ -114,7 +114,9 @@ public class CameraBehavior : MonoBehaviour {
     }
 
     public void StartZoomTo(int value) {
-        // Started by name, so renaming ZoomTo breaks this call.
+        // Started by name, so renaming ZoomTo breaks this call. A zoom still running is stopped
+        // first, so two never step against each other.
+        StopCoroutine("ZoomTo");
         StartCoroutine("ZoomTo", value);
     }
 

@@ -62,14 +62,17 @@ public class RagdollBehavior : MonoBehaviour {
     }
 
     private void OnMouseDrag() {
+        if (Fired) {
+            return;
+        }
         Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition) - StartPos;
-        // Keeps the pull within 3 units, so a full pull gives a preview speed of 25.
+        // Keeps the pull within 3 units, so a full pull previews and launches at 250.
         if (mousePos.sqrMagnitude > Radius * Radius) {
             mousePos = mousePos.normalized * Radius;
         }
 
         transform.position = StartPos + mousePos;
-        UpdateTrajectory(transform.position, (StartPos - (Vector2)transform.position) * Force / Radius, Physics2D.gravity);
+        UpdateTrajectory(transform.position, (StartPos - (Vector2)transform.position) * Force / Radius * 10, Physics2D.gravity);
     }
 
     // Update trajectory while dragging
@@ -92,6 +95,9 @@ public class RagdollBehavior : MonoBehaviour {
     }
 
     void OnMouseUp() {
+        if (Fired) {
+            return;
+        }
         GetComponent<Rigidbody2D>().isKinematic = false;
 
         Vector2 force = StartPos - (Vector2)transform.position;

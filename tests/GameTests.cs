@@ -51,6 +51,7 @@ public class GameTests {
         Assert.Equal(9, cam.orthographicSize);
         Input.axes["Mouse ScrollWheel"] = 0;
         cam.transform.position = new Vector3(15, 3, -10);
+        s.Cam.StartZoomTo(2);
         s.Cam.StartZoomTo(11);
         s.Cam.StartCoroutine("RestoreY");
         s.Frames(12);
@@ -116,6 +117,8 @@ public class GameTests {
         LineRenderer line = r.GetComponent<LineRenderer>();
         Assert.Equal(50, line.positionCount);
         Near(-3, 2, line.GetPosition(0));
+        // The preview follows the launch speed: 49 steps of 1/250 s.
+        Near(46, 2 - 4.905f * 0.196f * 0.196f, line.GetPosition(49));
         Scene.Release(r);
         Near(250, 0, r.GetComponent<Rigidbody2D>().velocity);
         Assert.False(r.GetComponent<Rigidbody2D>().isKinematic || s.Sling.Straps[0].activeSelf);
@@ -125,6 +128,11 @@ public class GameTests {
         Near(7, 2, cam.transform.position);
         // Still moving (speed just over 0.1), so the sling has not judged it.
         r.GetComponent<Rigidbody2D>().velocity = new Vector2(0.09f, 0.09f);
+        // Once fired, it no longer answers the mouse.
+        Scene.Drag(r, -1, 2);
+        Scene.Release(r);
+        Near(-3, 2, r.transform.position);
+        Near(0.09f, 0.09f, r.GetComponent<Rigidbody2D>().velocity);
         s.Frames(1);
         Assert.Equal(0, s.Sling.MenUsed);
         r.StartFadeOut();

@@ -170,6 +170,11 @@ public class MonoBehaviour : Component {
         }
     }
 
+    // A coroutine's iterator class is named after its method.
+    public void StopCoroutine(string methodName) {
+        Host.coroutines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
+    }
+
     internal object Call(string methodName, object value = null) {
         MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         object[] args = m?.GetParameters().Length == 1 ? new[] { value } : null;
@@ -195,7 +200,7 @@ public static class Host {
     }
 
     // One frame: Start for each new behaviour, Update for each, then one step of each coroutine
-    // that ran before it. It works on snapshots, so a Destroy during the frame is safe.
+    // that ran before it and still runs. It works on snapshots, so a Destroy in the frame is safe.
     public static void Frame() {
         if (!Application.isPlaying) {
             return;
@@ -209,7 +214,7 @@ public static class Host {
         foreach (MonoBehaviour b in behaviours.Where(b => b.alive && started.Contains(b))) {
             b.Call("Update");
         }
-        foreach (var c in running) {
+        foreach (var c in running.Where(coroutines.Contains)) {
             if (c.owner.destroyed || c.owner.gameObject.destroyed || c.owner.alive && !c.routine.MoveNext()) {
                 coroutines.Remove(c);
             }
