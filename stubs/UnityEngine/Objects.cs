@@ -166,13 +166,12 @@ public class MonoBehaviour : Component {
     public void StartCoroutine(string methodName, object value = null) {
         var routine = (IEnumerator)Call(methodName, value);
         if (routine.MoveNext()) {
-            Host.coroutines.Add((this, routine));
+            Host.coroutines.Add((this, methodName, routine));
         }
     }
 
-    // A coroutine's iterator class is named after its method.
     public void StopCoroutine(string methodName) {
-        Host.coroutines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
+        Host.coroutines.RemoveAll(c => c.owner == this && c.name == methodName);
     }
 
     internal object Call(string methodName, object value = null) {
@@ -185,7 +184,7 @@ public class MonoBehaviour : Component {
 // The player loop, which Unity runs itself and the host drives here.
 public static class Host {
     internal static readonly List<GameObject> objects = new List<GameObject>();
-    internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
+    internal static readonly List<(MonoBehaviour owner, string name, IEnumerator routine)> coroutines = new List<(MonoBehaviour, string, IEnumerator)>();
     static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
     public static void NewScene() {
