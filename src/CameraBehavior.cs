@@ -104,10 +104,10 @@ public class CameraBehavior : MonoBehaviour {
     IEnumerator ZoomTo(int value) {
         while (Camera.main.orthographicSize != value) {
             if (Camera.main.orthographicSize < value) {
-                Camera.main.orthographicSize = Mathf.Min(Camera.main.orthographicSize += 5 * Time.deltaTime, value);
+                Camera.main.orthographicSize = Mathf.Min(Camera.main.orthographicSize + 5 * Time.deltaTime, value);
                 yield return null;
             } else if (Camera.main.orthographicSize > value) {
-                Camera.main.orthographicSize = Mathf.Max(Camera.main.orthographicSize -= 5 * Time.deltaTime, value);
+                Camera.main.orthographicSize = Mathf.Max(Camera.main.orthographicSize - 5 * Time.deltaTime, value);
                 yield return null;
             }
         }
