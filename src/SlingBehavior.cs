@@ -30,10 +30,8 @@ public class SlingBehavior : MonoBehaviour {
         Straps[1].transform.position = ProjectilePos + 0.5f * VectorToStrap1;
         // Each strap is placed at the midpoint, stretched along x to the full distance and turned
         // to face its anchor.
-        Vector3 StrapScale0 = new Vector3(VectorToStrap0.magnitude, 0.4f, 1.0f);
-        Vector3 StrapScale1 = new Vector3(VectorToStrap1.magnitude, 0.4f, 1.0f);
-        Straps[0].transform.localScale = StrapScale0;
-        Straps[1].transform.localScale = StrapScale1;
+        Straps[0].transform.localScale = new Vector3(VectorToStrap0.magnitude, 0.4f, 1.0f);
+        Straps[1].transform.localScale = new Vector3(VectorToStrap1.magnitude, 0.4f, 1.0f);
         Straps[0].transform.rotation = Quaternion.FromToRotation(Vector3.right, VectorToStrap0);
         Straps[1].transform.rotation = Quaternion.FromToRotation(Vector3.right, VectorToStrap1);
     }
